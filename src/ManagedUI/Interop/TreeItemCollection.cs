@@ -1,0 +1,82 @@
+using System;
+using System.Collections.ObjectModel;
+using System.Collections.Specialized;
+using TaltaVex.ViewModels.Configuration;
+
+namespace ManagedUI.Interop
+{
+	public unsafe partial class TreeItemCollection : ReadOnlyObservableCollection<TreeItemViewModel>, IDisposable
+	{
+		public delegate TreeItemViewModel ProxyWrapping(IObservableModelProxy* proxy);
+
+		private bool m_IsDisposed;
+		private ProxyWrapping m_ProxyWrapping;
+		private readonly WrappingNativeHandle m_spWrapping;
+		private readonly CollectionObserverHandle m_spCollectionObserver;
+
+		protected ObservableCollection<TreeItemViewModel> ObservableItems
+		{
+			get { return (ObservableCollection<TreeItemViewModel>)Items; }
+		}
+
+		protected override void OnCollectionChanged(NotifyCollectionChangedEventArgs args)
+		{
+			// After DisposeManaged resets the observer, this target is null and change
+			// notifications are suppressed.
+			if (m_spCollectionObserver.GetTargetPointer() != null)
+				base.OnCollectionChanged(args);
+		}
+
+		/// <summary>
+		/// The native wrapping and observer are detached before child items are disposed, so no
+		/// native callback reaches an item that is being disposed.
+		/// </summary>
+		private void DisposeManaged()
+		{
+			m_spWrapping.reset();
+			m_ProxyWrapping = null;
+			CollectionItemNative.Detach(m_spCollectionObserver.op_MemberSelection());
+			m_spCollectionObserver.reset();
+
+			// Null entries are skipped.
+			foreach (TreeItemViewModel item in ObservableItems)
+			{
+				item?.Dispose();
+			}
+
+			m_IsDisposed = true;
+		}
+
+		/// <summary>
+		/// DisposeManaged resets the handles, and the finally blocks still dispose the observer and
+		/// the wrapping even if it throws.
+		/// </summary>
+		protected virtual void Dispose(bool disposing)
+		{
+			if (!disposing)
+				return;
+
+			try
+			{
+				DisposeManaged();
+			}
+			finally
+			{
+				try
+				{
+					m_spCollectionObserver.Dispose();
+				}
+				finally
+				{
+					m_spWrapping.Dispose();
+				}
+			}
+		}
+
+		public void Dispose()
+		{
+			Dispose(true);
+			GC.SuppressFinalize(this);
+		}
+	}
+}
