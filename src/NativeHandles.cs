@@ -7,6 +7,29 @@ public sealed unsafe partial class TreeItemNativeHandle : IDisposable
 {
 	private TreeItemNative* pPtr;
 
+	public TreeItemNativeHandle(ITreeItem* model)
+	{
+		pPtr = shared_ptr.Make<TreeItemNative>(model);
+	}
+
+	/// <summary>
+	/// Resets the holder, then frees it; a second call does nothing.
+	/// </summary>
+	private void DestroyNative()
+	{
+		reset();
+		FinalizeNative();
+	}
+
+	/// <summary>
+	/// Frees the holder's native memory only.
+	/// </summary>
+	private void FinalizeNative()
+	{
+		Module1.dcq(pPtr);
+		pPtr = null;
+	}
+
 	~TreeItemNativeHandle()
 	{
 		Dispose(false);
@@ -56,6 +79,26 @@ public sealed unsafe partial class TreeItemCollectionNativeHandle : IDisposable
 {
 	private TreeItemCollectionNative* pPtr;
 
+	/// <summary>
+	/// Watches the tree item's proxy for the view model, as its model observer.
+	/// </summary>
+	public TreeItemCollectionNativeHandle(IObservableModelProxy* model, IViewModelBase viewModel)
+	{
+		pPtr = shared_ptr.Observe<TreeItemCollectionNative>(model, viewModel.RaisePropertyChanged);
+	}
+
+	private void DestroyNative()
+	{
+		reset();
+		FinalizeNative();
+	}
+
+	private void FinalizeNative()
+	{
+		Module1.dcq(pPtr);
+		pPtr = null;
+	}
+
 	~TreeItemCollectionNativeHandle()
 	{
 		Dispose(false);
@@ -84,6 +127,18 @@ public sealed unsafe partial class TreeItemCollectionNativeHandle : IDisposable
 public sealed unsafe partial class WrappingNativeHandle : IDisposable
 {
 	private WrappingNative* pPtr;
+
+	private void DestroyNative()
+	{
+		reset();
+		FinalizeNative();
+	}
+
+	private void FinalizeNative()
+	{
+		Module1.dcq(pPtr);
+		pPtr = null;
+	}
 
 	/// <summary>
 	/// The handle owns what WrappingNative.Create returns and frees it in Dispose or the finalizer.
@@ -127,6 +182,23 @@ public sealed unsafe partial class CollectionObserverHandle : IDisposable
 {
 	private CollectionObserverNative* pPtr;
 
+	public CollectionObserverHandle(CollectionItemNative* observer)
+	{
+		pPtr = shared_ptr.Make<CollectionObserverNative>(observer);
+	}
+
+	private void DestroyNative()
+	{
+		reset();
+		FinalizeNative();
+	}
+
+	private void FinalizeNative()
+	{
+		Module1.dcq(pPtr);
+		pPtr = null;
+	}
+
 	~CollectionObserverHandle()
 	{
 		Dispose(false);
@@ -168,6 +240,23 @@ public sealed unsafe partial class CollectionObserverHandle : IDisposable
 public sealed unsafe partial class LoadManagerNativeHandle : IDisposable
 {
 	private LoadManagerNative* pPtr;
+
+	public LoadManagerNativeHandle(ILoadManager* model)
+	{
+		pPtr = shared_ptr.Make<LoadManagerNative>(model);
+	}
+
+	private void DestroyNative()
+	{
+		reset();
+		FinalizeNative();
+	}
+
+	private void FinalizeNative()
+	{
+		Module1.dcq(pPtr);
+		pPtr = null;
+	}
 
 	~LoadManagerNativeHandle()
 	{
@@ -211,6 +300,23 @@ public sealed unsafe partial class LoadManagerNativeHandle : IDisposable
 public sealed unsafe partial class LoadObserverNativeHandle : IDisposable
 {
 	private LoadObserverNative* pPtr;
+
+	public LoadObserverNativeHandle(IObservableModelProxy* model, IViewModelBase viewModel)
+	{
+		pPtr = shared_ptr.Observe<LoadObserverNative>(model, viewModel.RaisePropertyChanged);
+	}
+
+	private void DestroyNative()
+	{
+		reset();
+		FinalizeNative();
+	}
+
+	private void FinalizeNative()
+	{
+		Module1.dcq(pPtr);
+		pPtr = null;
+	}
 
 	~LoadObserverNativeHandle()
 	{

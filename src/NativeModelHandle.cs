@@ -13,6 +13,30 @@ public sealed partial class NativeModelHandle : IDisposable
     /// </summary>
     private unsafe std.NativeModel* pPtr;
 
+    public unsafe NativeModelHandle(ISaveManager* model)
+    {
+        pPtr = std.shared_ptr.Make<std.NativeModel>(model);
+    }
+
+    /// <summary>
+    /// Resets the held model, then frees the shared pointer; a second call does nothing.
+    /// </summary>
+    private unsafe void ReleaseManaged()
+    {
+        reset();
+        ReleaseNative();
+    }
+
+    /// <summary>
+    /// Frees the shared pointer's native memory only.
+    /// </summary>
+    private unsafe void ReleaseNative()
+    {
+        Module1.dcq(pPtr);
+        pPtr = null;
+        GC.KeepAlive(this);
+    }
+
     /// <summary>
     /// The finalizer runs only when Dispose was never called, because Dispose suppresses it.
     /// </summary>

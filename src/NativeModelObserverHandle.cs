@@ -1,5 +1,7 @@
 using System;
 using System.Runtime.ExceptionServices;
+using Cnc.Dorriria.MachineDefinition.Configuration.Observable;
+using ManagedUI.Interop;
 
 /// <summary>
 /// Owns a native shared pointer to a model observer.
@@ -10,6 +12,33 @@ public sealed partial class NativeModelObserverHandle : IDisposable
     /// Points to the native shared pointer that holds the model observer.
     /// </summary>
     private unsafe std.NativeModelObserver2* pPtr;
+
+    /// <summary>
+    /// Attaches an observer to model that tells viewModel the name of each value that changes.
+    /// </summary>
+    public unsafe NativeModelObserverHandle(IObservableModelProxy* model, IViewModelBase viewModel)
+    {
+        pPtr = std.shared_ptr.Observe<std.NativeModelObserver2>(model, viewModel.RaisePropertyChanged);
+    }
+
+    /// <summary>
+    /// Detaches and frees the observer, then frees the shared pointer; a second call does nothing.
+    /// </summary>
+    private unsafe void ReleaseManaged()
+    {
+        reset();
+        ReleaseNative();
+    }
+
+    /// <summary>
+    /// Frees the shared pointer's native memory only.
+    /// </summary>
+    private unsafe void ReleaseNative()
+    {
+        Module1.dcq(pPtr);
+        pPtr = null;
+        GC.KeepAlive(this);
+    }
 
     /// <summary>
     /// The finalizer runs only when Dispose was never called.

@@ -19,6 +19,29 @@ namespace ManagedUI.Interop
 		private bool m_IsDisposed;
 		private Action m_PropertyDestroyer;
 
+		/// <summary>
+		/// Wraps the native object; its proxy is the object's first base, and the observer tells
+		/// this view model of each value that changes.
+		/// </summary>
+		public LoadManagerViewModelBase(ILoadManager* model)
+		{
+			m_spNativeModel = new LoadManagerNativeHandle(model);
+			m_pModelProxy = (IObservableModelProxy*)model;
+			m_spModelObserver = new LoadObserverNativeHandle(m_pModelProxy, this);
+		}
+
+		/// <summary>
+		/// Runs the registered property destroyers once.
+		/// </summary>
+		private void DisposeManaged()
+		{
+			if (!m_IsDisposed)
+			{
+				m_IsDisposed = true;
+				m_PropertyDestroyer?.Invoke();
+			}
+		}
+
 		public virtual event PropertyChangedEventHandler PropertyChanged;
 
 		public virtual event EventHandler<DataErrorsChangedEventArgs> ErrorsChanged;

@@ -51,6 +51,29 @@ namespace ManagedUI.Interop
         private Action m_PropertyDestroyer;
 
         /// <summary>
+        /// Wraps the native save manager; its proxy is the manager's first base, and the observer
+        /// tells this view model of each value that changes.
+        /// </summary>
+        public unsafe NativeViewModelBase(ISaveManager* model)
+        {
+            m_spNativeModel = new NativeModelHandle(model);
+            m_pModelProxy = (IObservableModelProxy*)model;
+            m_spModelObserver = new NativeModelObserverHandle(m_pModelProxy, this);
+        }
+
+        /// <summary>
+        /// Runs the registered property destroyers once.
+        /// </summary>
+        private void ReleaseResources()
+        {
+            if (!m_IsDisposed)
+            {
+                m_IsDisposed = true;
+                m_PropertyDestroyer?.Invoke();
+            }
+        }
+
+        /// <summary>
         /// Synchronized accessors lock the instance, so concurrent subscribers cannot lose each
         /// other's handlers.
         /// </summary>

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.ObjectModel;
 using System.Collections.Specialized;
+using Cnc.Dorriria.MachineDefinition.Configuration.Observable;
 using TaltaVex.ViewModels.Configuration;
 
 namespace ManagedUI.Interop
@@ -13,6 +14,19 @@ namespace ManagedUI.Interop
 		private ProxyWrapping m_ProxyWrapping;
 		private readonly WrappingNativeHandle m_spWrapping;
 		private readonly CollectionObserverHandle m_spCollectionObserver;
+
+		/// <summary>
+		/// Wraps the native collection's items, made into view models through the wrapping, and
+		/// follows the collection's inserts and removals.
+		/// </summary>
+		public TreeItemCollection(ItemCollectionNative* collection)
+			: base(new ObservableCollection<TreeItemViewModel>())
+		{
+			m_ProxyWrapping = proxy => new TreeItemViewModel((ITreeItem*)proxy);
+			m_spWrapping = new WrappingNativeHandle(std.NativeBuffer64.Create(m_ProxyWrapping));
+			m_spCollectionObserver = new CollectionObserverHandle(CollectionItemNative.Create(collection, m_spWrapping.GetWrappedPointer(), ObservableItems));
+			CollectionItemNative.Attach(m_spCollectionObserver.op_MemberSelection());
+		}
 
 		protected ObservableCollection<TreeItemViewModel> ObservableItems
 		{

@@ -1,4 +1,5 @@
 using System;
+using Cnc.Dorriria.MachineDefinition.Configuration.Observable;
 using ManagedUI.Interop;
 using System.Windows.Input;
 using System.ComponentModel;
@@ -19,6 +20,20 @@ namespace TaltaVex.ViewModels
         private ICommand m_EnumDefineZAsCommand;
         private EditableStringViewModel m_BodyToMoveName;
         private EditableBoolViewModel m_UpdateView;
+
+        public unsafe GripperAxisViewModel(IAlignSolidGripperToZManager* model)
+            : base(model)
+        {
+        }
+
+        /// <summary>
+        /// The Z direction, stored in the native manager, which announces its change.
+        /// </summary>
+        public unsafe AxisDirection DefineZAs
+        {
+            get { return (AxisDirection)m_pModelProxy->GetInt("DefineZAs"); }
+            set { m_pModelProxy->SetInt("DefineZAs", (int)value); }
+        }
 
         [DisplayName("ApplyCommand")]
         public ICommand ApplyCommand { get { return m_ApplyCommand; } }

@@ -1,4 +1,5 @@
 using System;
+using Cnc.Dorriria.MachineDefinition.Configuration.Observable;
 
 namespace msclr.interop
 {
@@ -203,6 +204,31 @@ public sealed partial class ChuckJawManagerHandle : IDisposable
     /// </summary>
     unsafe std.NativeChuckJawManager* pPtr;
 
+    public unsafe ChuckJawManagerHandle(IAlignSolidChuckJawManager* A_0)
+    {
+        this.pPtr = std.shared_ptr.Make<std.NativeChuckJawManager>(A_0);
+        GC.KeepAlive(this);
+    }
+
+    /// <summary>
+    /// Resets the held manager, then frees the holder; a second call does nothing.
+    /// </summary>
+    unsafe void ddc()
+    {
+        this.reset();
+        this.ddb();
+    }
+
+    /// <summary>
+    /// Frees the holder's native memory only.
+    /// </summary>
+    unsafe void ddb()
+    {
+        Module1.dcq((void*)this.pPtr);
+        this.pPtr = null;
+        GC.KeepAlive(this);
+    }
+
     /// <summary>
     /// Dereferences pPtr without a check, so it must not be called after the handle is released or
     /// while pPtr is null.
@@ -269,6 +295,31 @@ public sealed partial class ModelObserverHandle : IDisposable
     /// </summary>
     unsafe std.NativeModelObserver* pPtr;
 
+    public unsafe ModelObserverHandle(IObservableModelProxy* A_0, ManagedUI.Interop.IViewModelBase A_1)
+    {
+        this.pPtr = std.shared_ptr.Observe<std.NativeModelObserver>(A_0, A_1.RaisePropertyChanged);
+        GC.KeepAlive(this);
+    }
+
+    /// <summary>
+    /// Detaches and frees the observer, then frees the holder; a second call does nothing.
+    /// </summary>
+    unsafe void dde()
+    {
+        this.reset();
+        this.ddd();
+    }
+
+    /// <summary>
+    /// Frees the holder's native memory only.
+    /// </summary>
+    unsafe void ddd()
+    {
+        Module1.dcq((void*)this.pPtr);
+        this.pPtr = null;
+        GC.KeepAlive(this);
+    }
+
     public unsafe void reset()
     {
         Module1.bsm(pPtr);
@@ -311,6 +362,35 @@ namespace ManagedUI.Interop
     [TypeConverter(typeof(ExpandableObjectConverter))]
     public partial class NativeModelViewModel : IViewModelBase, IDisposable
     {
+        /// <summary>
+        /// Wraps the native manager; its proxy is the manager's first base, and the observer tells
+        /// this view model of each value that changes.
+        /// </summary>
+        public unsafe NativeModelViewModel(IAlignSolidChuckJawManager* A_0)
+        {
+            this.m_spNativeModel = new global::ChuckJawManagerHandle(A_0);
+            this.m_pModelProxy = (IObservableModelProxy*)A_0;
+            this.m_spModelObserver = new global::ModelObserverHandle(this.m_pModelProxy, this);
+            GC.KeepAlive(this);
+        }
+
+        /// <summary>
+        /// Runs the registered property destroyers once.
+        /// </summary>
+        void ddh()
+        {
+            if (!this.m_IsDisposed)
+            {
+                this.m_IsDisposed = true;
+                System.Action destroyer = this.m_PropertyDestroyer;
+                if (destroyer != null)
+                {
+                    destroyer();
+                }
+            }
+            GC.KeepAlive(this);
+        }
+
         PropertyChangedEventHandler m_PropertyChangedHandler;
 
         /// <summary>
@@ -497,6 +577,11 @@ namespace TaltaVex.ViewModels
     /// </summary>
     public class MachineDialogViewModel : NativeModelViewModel, IDisposable
     {
+        public unsafe MachineDialogViewModel(IAlignSolidChuckJawManager* A_0)
+            : base(A_0)
+        {
+        }
+
         [DisplayName("OKCommand")]
         public ICommand OKCommand
         {
@@ -619,6 +704,11 @@ namespace TaltaVex.ViewModels
 
     public partial class AxisDefinitionViewModel : MachineDialogViewModel
     {
+        public unsafe AxisDefinitionViewModel(IAlignSolidChuckJawManager* A_0)
+            : base(A_0)
+        {
+        }
+
         [DisplayName("ApplyCommand")]
         public ICommand ApplyCommand
         {
@@ -786,11 +876,31 @@ namespace TaltaVex.ViewModels
 
         ManagedUI.Interop.EditableStringViewModel m_BodyToMoveName;
         ManagedUI.Interop.EditableBoolViewModel m_UpdateView;
+
+        /// <summary>
+        /// The Z direction, stored in the native manager, which announces its change.
+        /// </summary>
+        public unsafe AxisDirection DefineZAs
+        {
+            get
+            {
+                return (AxisDirection)this.m_pModelProxy->GetInt("DefineZAs");
+            }
+            set
+            {
+                this.m_pModelProxy->SetInt("DefineZAs", (int)value);
+            }
+        }
         #endregion
     }
 
     public partial class AlignSolidChuckJawManagerViewModel : AxisDefinitionViewModel
     {
+        public unsafe AlignSolidChuckJawManagerViewModel(IAlignSolidChuckJawManager* A_0)
+            : base(A_0)
+        {
+        }
+
         /// <summary>
         /// Adds the X-axis counterpart of EnumDefineZAsCommand for the chuck-jaw alignment dialog.
         /// </summary>
@@ -860,6 +970,21 @@ namespace TaltaVex.ViewModels
             DefineXAs = (AxisDefinitionViewModel.AxisDirection)Enum.Parse(((AxisDefinitionViewModel.AxisDirection)AxisDefinitionViewModel.AxisDirection.Defined).GetType(), value);
             GC.KeepAlive(this);
         }
+
+        /// <summary>
+        /// The X direction, stored in the native manager, which announces its change.
+        /// </summary>
+        public unsafe AxisDefinitionViewModel.AxisDirection DefineXAs
+        {
+            get
+            {
+                return (AxisDefinitionViewModel.AxisDirection)this.m_pModelProxy->GetInt("DefineXAs");
+            }
+            set
+            {
+                this.m_pModelProxy->SetInt("DefineXAs", (int)value);
+            }
+        }
         #endregion
     }
 }
@@ -871,6 +996,31 @@ public sealed partial class GripperToZManagerHandle : IDisposable
     /// gripper-to-Z manager pointer.
     /// </summary>
     unsafe std.NativeGripperToZManager* pPtr;
+
+    public unsafe GripperToZManagerHandle(IAlignSolidGripperToZManager* A_0)
+    {
+        this.pPtr = std.shared_ptr.Make<std.NativeGripperToZManager>(A_0);
+        GC.KeepAlive(this);
+    }
+
+    /// <summary>
+    /// Resets the held manager, then frees the holder; a second call does nothing.
+    /// </summary>
+    unsafe void dgr()
+    {
+        this.reset();
+        this.dgq();
+    }
+
+    /// <summary>
+    /// Frees the holder's native memory only.
+    /// </summary>
+    unsafe void dgq()
+    {
+        Module1.dcq((void*)this.pPtr);
+        this.pPtr = null;
+        GC.KeepAlive(this);
+    }
 
     /// <summary>
     /// Dereferences pPtr without a check, so it is valid only while the handle still owns its
@@ -931,6 +1081,31 @@ public sealed partial class GripperHandle : IDisposable
     /// </summary>
     unsafe std.NativeGripper* pPtr;
 
+    public unsafe GripperHandle(IObservableModelProxy* A_0, ManagedUI.Interop.IViewModelBase A_1)
+    {
+        this.pPtr = std.shared_ptr.Observe<std.NativeGripper>(A_0, A_1.RaisePropertyChanged);
+        GC.KeepAlive(this);
+    }
+
+    /// <summary>
+    /// Detaches and frees the observer, then frees the holder; a second call does nothing.
+    /// </summary>
+    unsafe void dgt()
+    {
+        this.reset();
+        this.dgs();
+    }
+
+    /// <summary>
+    /// Frees the holder's native memory only.
+    /// </summary>
+    unsafe void dgs()
+    {
+        Module1.dcq((void*)this.pPtr);
+        this.pPtr = null;
+        GC.KeepAlive(this);
+    }
+
     public unsafe void reset()
     {
         Module1.cap(pPtr);
@@ -973,6 +1148,35 @@ namespace ManagedUI.Interop
     [TypeConverter(typeof(ExpandableObjectConverter))]
     public partial class GripperToZViewModelBase : IViewModelBase, IDisposable
     {
+        /// <summary>
+        /// Wraps the native manager; its proxy is the manager's first base, and the observer tells
+        /// this view model of each value that changes.
+        /// </summary>
+        public unsafe GripperToZViewModelBase(IAlignSolidGripperToZManager* A_0)
+        {
+            this.m_spNativeModel = new global::GripperToZManagerHandle(A_0);
+            this.m_pModelProxy = (IObservableModelProxy*)A_0;
+            this.m_spModelObserver = new global::GripperHandle(this.m_pModelProxy, this);
+            GC.KeepAlive(this);
+        }
+
+        /// <summary>
+        /// Runs the registered property destroyers once.
+        /// </summary>
+        void dgw()
+        {
+            if (!this.m_IsDisposed)
+            {
+                this.m_IsDisposed = true;
+                System.Action destroyer = this.m_PropertyDestroyer;
+                if (destroyer != null)
+                {
+                    destroyer();
+                }
+            }
+            GC.KeepAlive(this);
+        }
+
         /// <summary>
         /// Mirrors NativeModelViewModel for the gripper-to-Z manager, with the same event locking
         /// and disposal order.
@@ -1142,6 +1346,11 @@ namespace TaltaVex.ViewModels
     /// </summary>
     public class GripperDialogViewModel : GripperToZViewModelBase, IDisposable
     {
+        public unsafe GripperDialogViewModel(IAlignSolidGripperToZManager* A_0)
+            : base(A_0)
+        {
+        }
+
         [DisplayName("OKCommand")]
         public ICommand OKCommand
         {

@@ -1,6 +1,7 @@
 using System;
 using System.Runtime.ExceptionServices;
 
+using Cnc.Dorriria.MachineDefinition.Configuration.Observable;
 using ManagedUI.Interop;
 
 namespace TaltaVex.ViewModels.Configuration
@@ -14,6 +15,11 @@ namespace TaltaVex.ViewModels.Configuration
         /// Indicates whether the object has been disposed.
         /// </summary>
         private bool m_IsDisposed;
+
+        public unsafe ConfigurationViewModelBase(ISaveManager* model)
+            : base(model)
+        {
+        }
 
         /// <summary>
         /// Marks the object as disposed.

@@ -3,6 +3,7 @@ using System.ComponentModel;
 using System.Runtime.ExceptionServices;
 using System.Windows.Input;
 
+using Cnc.Dorriria.MachineDefinition.Configuration.Observable;
 using ManagedUI.Interop;
 
 namespace TaltaVex.ViewModels.Configuration
@@ -56,6 +57,17 @@ namespace TaltaVex.ViewModels.Configuration
         /// DestroyChildrenProperty.
         /// </summary>
         private TreeItemCollection m_Children;
+        #endregion
+
+        #region "Constructors"
+        /// <summary>
+        /// Wraps the native manager.
+        /// </summary>
+        /// <param name="model">The native manager.</param>
+        public unsafe LoadManagerViewModel(ILoadManager* model)
+            : base(model)
+        {
+        }
         #endregion
 
         #region "Methods"

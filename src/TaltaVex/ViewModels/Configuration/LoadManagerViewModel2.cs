@@ -1,3 +1,4 @@
+using Cnc.Dorriria.MachineDefinition.Configuration.Observable;
 using ManagedUI.Interop;
 using System;
 
@@ -6,6 +7,11 @@ namespace TaltaVex.ViewModels.Configuration
 	public class LoadManagerViewModel2 : LoadManagerViewModelBase, IDisposable
 	{
 		private bool m_IsDisposed;
+
+		public unsafe LoadManagerViewModel2(ILoadManager* model)
+			: base(model)
+		{
+		}
 
 		/// <summary>
 		/// The finally hands control to LoadManagerViewModelBase, which owns the native model and

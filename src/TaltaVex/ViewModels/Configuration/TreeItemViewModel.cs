@@ -1,3 +1,4 @@
+using Cnc.Dorriria.MachineDefinition.Configuration.Observable;
 using ManagedUI.Interop;
 using System;
 
@@ -56,6 +57,11 @@ namespace TaltaVex.ViewModels.Configuration
 		private EditableBoolViewModel m_IsChecked;
 		private EditableBoolViewModel m_IsExpanded;
 		private EditableBoolViewModel m_IsEnabled;
+
+		public unsafe TreeItemViewModel(ITreeItem* model)
+			: base(model)
+		{
+		}
 
 		public TreeItemCollection Children
 		{

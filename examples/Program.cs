@@ -1,0 +1,9 @@
+namespace MachineDefinition.Example
+{
+	internal static class Program
+	{
+		private static void Main()
+		{
+		}
+	}
+}
