@@ -61,12 +61,38 @@ namespace TaltaVex.ViewModels.Configuration
 
         #region "Constructors"
         /// <summary>
-        /// Wraps the native manager.
+        /// Wraps the native manager: its commands, editable values and content tree.
         /// </summary>
         /// <param name="model">The native manager.</param>
         public unsafe SaveManagerViewModel(ISaveManager* model)
             : base(model)
         {
+            // the commands forward to the native manager under their display names
+            m_SelectFileCommand = RelayCommand.Forward(m_pModelProxy, "SelectFileCommand");
+            m_CheckAllItemsCommand = RelayCommand.Forward(m_pModelProxy, "CheckAllItemsCommand");
+            m_CheckSelectedGroupItemsCommand = RelayCommand.Forward(m_pModelProxy, "CheckSelectedGroupItemsCommand");
+            m_UncheckAllItemsCommand = RelayCommand.Forward(m_pModelProxy, "UncheckAllItemsCommand");
+            m_UncheckSelectedGroupItemsCommand = RelayCommand.Forward(m_pModelProxy, "UncheckSelectedGroupItemsCommand");
+            m_CheckSelectedItemCommand = RelayCommand.Forward(m_pModelProxy, "CheckSelectedItemCommand");
+            m_UncheckSelectedItemCommand = RelayCommand.Forward(m_pModelProxy, "UncheckSelectedItemCommand");
+
+            // the editable values and the content tree are the native manager's own
+            m_SelectedFile = new EditableStringViewModel(m_pModelProxy->Child("SelectedFile"));
+            m_MachineName = new EditableStringViewModel(m_pModelProxy->Child("MachineName"));
+            m_MachineComment = new EditableStringViewModel(m_pModelProxy->Child("MachineComment"));
+            AttachChildCollection(ref m_Children, &model->Children);
+
+            RegisterPropertyDestroyer(DestroySelectFileCommandProperty);
+            RegisterPropertyDestroyer(DestroyCheckAllItemsCommandProperty);
+            RegisterPropertyDestroyer(DestroyCheckSelectedGroupItemsCommandProperty);
+            RegisterPropertyDestroyer(DestroyUncheckAllItemsCommandProperty);
+            RegisterPropertyDestroyer(DestroyUncheckSelectedGroupItemsCommandProperty);
+            RegisterPropertyDestroyer(DestroyCheckSelectedItemCommandProperty);
+            RegisterPropertyDestroyer(DestroyUncheckSelectedItemCommandProperty);
+            RegisterPropertyDestroyer(DestroySelectedFileProperty);
+            RegisterPropertyDestroyer(DestroyMachineNameProperty);
+            RegisterPropertyDestroyer(DestroyMachineCommentProperty);
+            RegisterPropertyDestroyer(DestroyChildrenProperty);
         }
         #endregion
 

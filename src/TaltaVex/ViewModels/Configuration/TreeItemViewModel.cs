@@ -61,11 +61,49 @@ namespace TaltaVex.ViewModels.Configuration
 		public unsafe TreeItemViewModel(ITreeItem* model)
 			: base(model)
 		{
+			m_Name = new EditableStringViewModel(m_pModelProxy->Child("Name"));
+			m_IsSelected = new EditableBoolViewModel(m_pModelProxy->Child("IsSelected"));
+			m_IsChecked = new EditableBoolViewModel(m_pModelProxy->Child("IsChecked"));
+			m_IsExpanded = new EditableBoolViewModel(m_pModelProxy->Child("IsExpanded"));
+			m_IsEnabled = new EditableBoolViewModel(m_pModelProxy->Child("IsEnabled"));
+			InitializeCollection(ref m_Children, &model->Children);
+
+			RegisterPropertyDestroyer(DestroyChildrenProperty);
+			RegisterPropertyDestroyer(DestroyNameProperty);
+			RegisterPropertyDestroyer(DestroyIsSelectedProperty);
+			RegisterPropertyDestroyer(DestroyIsCheckedProperty);
+			RegisterPropertyDestroyer(DestroyIsExpandedProperty);
+			RegisterPropertyDestroyer(DestroyIsEnabledProperty);
 		}
 
 		public TreeItemCollection Children
 		{
 			get { return m_Children; }
+		}
+
+		public EditableStringViewModel Name
+		{
+			get { return m_Name; }
+		}
+
+		public EditableBoolViewModel IsSelected
+		{
+			get { return m_IsSelected; }
+		}
+
+		public EditableBoolViewModel IsChecked
+		{
+			get { return m_IsChecked; }
+		}
+
+		public EditableBoolViewModel IsExpanded
+		{
+			get { return m_IsExpanded; }
+		}
+
+		public EditableBoolViewModel IsEnabled
+		{
+			get { return m_IsEnabled; }
 		}
 
 		/// <summary>
