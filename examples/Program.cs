@@ -3,6 +3,7 @@ using System.ComponentModel;
 using System.Windows.Input;
 using Cnc.Dorriria.MachineDefinition.Configuration.Observable;
 using ManagedUI.Interop;
+using TaltaVex.ViewModels;
 using TaltaVex.ViewModels.Configuration;
 
 namespace MachineDefinition.Example
@@ -17,6 +18,8 @@ namespace MachineDefinition.Example
 		{
 			SaveDialog();
 			LoadDialog();
+			ChuckJawDialog();
+			GripperToZDialog();
 		}
 
 		private static void SaveDialog()
@@ -80,6 +83,72 @@ namespace MachineDefinition.Example
 
 			Console.WriteLine("-- Disposed");
 			viewModel.Dispose();
+		}
+
+		private static void ChuckJawDialog()
+		{
+			Console.WriteLine("== Align solid chuck-jaw dialog");
+			IAlignSolidChuckJawManager* manager = IAlignSolidChuckJawManager.Create();
+			AlignSolidChuckJawManagerViewModel viewModel = new AlignSolidChuckJawManagerViewModel(manager);
+			Watch("chuckJaw", viewModel);
+			Watch("chuckJaw.BodyToMoveName", viewModel.BodyToMoveName);
+			Watch("chuckJaw.UpdateView", viewModel.UpdateView);
+
+			Define(&manager->Proxy, viewModel.EnumDefineZAsCommand, "DefineZAs");
+			Define(&manager->Proxy, viewModel.EnumDefineXAsCommand, "DefineXAs");
+			Edit(&manager->Proxy, viewModel.BodyToMoveName, viewModel.UpdateView, "Chuck jaw 1");
+			viewModel.ApplyCommand.Execute(null);
+			viewModel.SelectBodyToMoveCommand.Execute("Chuck jaw 1");
+			viewModel.OKCommand.Execute(null);
+			PrintCommands(&manager->Proxy);
+
+			Console.WriteLine("-- Disposed");
+			viewModel.Dispose();
+		}
+
+		private static void GripperToZDialog()
+		{
+			Console.WriteLine("== Align solid gripper-to-Z dialog");
+			IAlignSolidGripperToZManager* manager = IAlignSolidGripperToZManager.Create();
+			AlignSolidGripperToZManagerViewModel viewModel = new AlignSolidGripperToZManagerViewModel(manager);
+			Watch("gripper", viewModel);
+			Watch("gripper.BodyToMoveName", viewModel.BodyToMoveName);
+			Watch("gripper.UpdateView", viewModel.UpdateView);
+
+			Define(&manager->Proxy, viewModel.EnumDefineZAsCommand, "DefineZAs");
+			Edit(&manager->Proxy, viewModel.BodyToMoveName, viewModel.UpdateView, "Gripper");
+			viewModel.ApplyCommand.Execute(null);
+			viewModel.SelectBodyToMoveCommand.Execute("Gripper");
+			viewModel.OKCommand.Execute(null);
+			PrintCommands(&manager->Proxy);
+
+			Console.WriteLine("-- Disposed");
+			viewModel.Dispose();
+		}
+
+		private static void Define(IObservableModelProxy* manager, ICommand command, string direction)
+		{
+			Console.WriteLine($"-- {direction} \"Opposite\"");
+			command.Execute("Opposite");
+			Console.WriteLine($"Native {direction}: {manager->GetInt(direction)}");
+			Console.WriteLine($"-- {direction} \"Sideways\"");
+			try
+			{
+				command.Execute("Sideways");
+			}
+			catch (ArgumentException e)
+			{
+				Console.WriteLine($"{e.GetType().Name}: {e.Message}");
+			}
+			Console.WriteLine($"Native {direction}: {manager->GetInt(direction)}");
+		}
+
+		private static void Edit(IObservableModelProxy* manager, EditableStringViewModel bodyToMoveName, EditableBoolViewModel updateView, string body)
+		{
+			Console.WriteLine($"-- BodyToMoveName \"{body}\" and UpdateView set through the view model");
+			bodyToMoveName.Value = body;
+			updateView.Value = true;
+			Console.WriteLine($"Native BodyToMoveName: {new string(manager->Child("BodyToMoveName")->GetString("Value"))}, UpdateView: {manager->Child("UpdateView")->GetBool("Value")}");
 		}
 
 		private static ITreeItem* Item(string name, bool isChecked, params ITreeItem*[] children)

@@ -24,6 +24,17 @@ namespace TaltaVex.ViewModels
         public unsafe GripperAxisViewModel(IAlignSolidGripperToZManager* model)
             : base(model)
         {
+            m_ApplyCommand = RelayCommand.Forward(m_pModelProxy, "ApplyCommand");
+            m_SelectBodyToMoveCommand = RelayCommand.Forward(m_pModelProxy, "SelectBodyToMoveCommand");
+            m_EnumDefineZAsCommand = new RelayCommand(parameter => OnEnumDefineZAsCommand((string)parameter));
+            m_BodyToMoveName = new EditableStringViewModel(m_pModelProxy->Child("BodyToMoveName"));
+            m_UpdateView = new EditableBoolViewModel(m_pModelProxy->Child("UpdateView"));
+
+            RegisterPropertyDestroyer(DestroyApplyCommandProperty);
+            RegisterPropertyDestroyer(DestroySelectBodyToMoveCommandProperty);
+            RegisterPropertyDestroyer(DestroyEnumDefineZAsCommandProperty);
+            RegisterPropertyDestroyer(DestroyBodyToMoveNameProperty);
+            RegisterPropertyDestroyer(DestroyUpdateViewProperty);
         }
 
         /// <summary>
@@ -43,6 +54,10 @@ namespace TaltaVex.ViewModels
 
         [DisplayName("EnumDefineZAsCommand")]
         public ICommand EnumDefineZAsCommand { get { return m_EnumDefineZAsCommand; } }
+
+        public EditableStringViewModel BodyToMoveName { get { return m_BodyToMoveName; } }
+
+        public EditableBoolViewModel UpdateView { get { return m_UpdateView; } }
 
         /// <summary>
         /// Each destroyer clears the field before raising the change, so bindings read null and

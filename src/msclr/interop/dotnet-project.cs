@@ -580,6 +580,13 @@ namespace TaltaVex.ViewModels
         public unsafe MachineDialogViewModel(IAlignSolidChuckJawManager* A_0)
             : base(A_0)
         {
+            this.m_OKCommand = RelayCommand.Forward(this.m_pModelProxy, "OKCommand");
+            this.m_CancelCommand = RelayCommand.Forward(this.m_pModelProxy, "CancelCommand");
+            this.m_HelpCommand = RelayCommand.Forward(this.m_pModelProxy, "HelpCommand");
+            this.RegisterPropertyDestroyer(new Action(this.DestroyOKCommandProperty));
+            this.RegisterPropertyDestroyer(new Action(this.DestroyCancelCommandProperty));
+            this.RegisterPropertyDestroyer(new Action(this.DestroyHelpCommandProperty));
+            GC.KeepAlive(this);
         }
 
         [DisplayName("OKCommand")]
@@ -707,6 +714,17 @@ namespace TaltaVex.ViewModels
         public unsafe AxisDefinitionViewModel(IAlignSolidChuckJawManager* A_0)
             : base(A_0)
         {
+            this.m_ApplyCommand = RelayCommand.Forward(this.m_pModelProxy, "ApplyCommand");
+            this.m_SelectBodyToMoveCommand = RelayCommand.Forward(this.m_pModelProxy, "SelectBodyToMoveCommand");
+            this.m_EnumDefineZAsCommand = new RelayCommand(parameter => this.OnEnumDefineZAsCommand((string)parameter));
+            this.m_BodyToMoveName = new ManagedUI.Interop.EditableStringViewModel(this.m_pModelProxy->Child("BodyToMoveName"));
+            this.m_UpdateView = new ManagedUI.Interop.EditableBoolViewModel(this.m_pModelProxy->Child("UpdateView"));
+            this.RegisterPropertyDestroyer(new Action(this.DestroyApplyCommandProperty));
+            this.RegisterPropertyDestroyer(new Action(this.DestroySelectBodyToMoveCommandProperty));
+            this.RegisterPropertyDestroyer(new Action(this.DestroyEnumDefineZAsCommandProperty));
+            this.RegisterPropertyDestroyer(new Action(this.DestroyBodyToMoveNameProperty));
+            this.RegisterPropertyDestroyer(new Action(this.DestroyUpdateViewProperty));
+            GC.KeepAlive(this);
         }
 
         [DisplayName("ApplyCommand")]
@@ -780,6 +798,22 @@ namespace TaltaVex.ViewModels
                 disposable.Dispose();
             }
             GC.KeepAlive(this);
+        }
+
+        public ManagedUI.Interop.EditableStringViewModel BodyToMoveName
+        {
+            get
+            {
+                return m_BodyToMoveName;
+            }
+        }
+
+        public ManagedUI.Interop.EditableBoolViewModel UpdateView
+        {
+            get
+            {
+                return m_UpdateView;
+            }
         }
 
         /// <summary>
@@ -899,6 +933,9 @@ namespace TaltaVex.ViewModels
         public unsafe AlignSolidChuckJawManagerViewModel(IAlignSolidChuckJawManager* A_0)
             : base(A_0)
         {
+            this.m_EnumDefineXAsCommand = new RelayCommand(parameter => this.OnEnumDefineXAsCommand((string)parameter));
+            this.RegisterPropertyDestroyer(new Action(this.DestroyEnumDefineXAsCommandProperty));
+            GC.KeepAlive(this);
         }
 
         /// <summary>
@@ -1349,6 +1386,13 @@ namespace TaltaVex.ViewModels
         public unsafe GripperDialogViewModel(IAlignSolidGripperToZManager* A_0)
             : base(A_0)
         {
+            this.m_OKCommand = RelayCommand.Forward(this.m_pModelProxy, "OKCommand");
+            this.m_CancelCommand = RelayCommand.Forward(this.m_pModelProxy, "CancelCommand");
+            this.m_HelpCommand = RelayCommand.Forward(this.m_pModelProxy, "HelpCommand");
+            this.RegisterPropertyDestroyer(new Action(this.DestroyOKCommandProperty));
+            this.RegisterPropertyDestroyer(new Action(this.DestroyCancelCommandProperty));
+            this.RegisterPropertyDestroyer(new Action(this.DestroyHelpCommandProperty));
+            GC.KeepAlive(this);
         }
 
         [DisplayName("OKCommand")]
