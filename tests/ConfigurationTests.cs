@@ -136,12 +136,13 @@ namespace MachineDefinition.ViewModels.Tests
 		}
 
 		[Fact]
-		public void DisposingACollectionDisposesItsItemsAndUnhooksItFromTheNativeCollection()
+		public void DisposingACollectionTwiceDisposesItsItemsAndUnhooksItFromTheNativeCollection()
 		{
 			ITreeItem* group = Item("Left spindle group", Item("Chuck"));
 			TreeItemCollection children = new TreeItemCollection(&group->Children.Items);
 			TreeItemViewModel chuck = children[0];
 
+			children.Dispose();
 			children.Dispose();
 			group->Children.Items.Insert(1, Item("Collet chuck"));
 

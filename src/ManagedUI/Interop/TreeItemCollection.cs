@@ -67,7 +67,7 @@ namespace ManagedUI.Interop
 		/// </summary>
 		protected virtual void Dispose(bool disposing)
 		{
-			if (!disposing)
+			if (!disposing || m_IsDisposed)
 				return;
 
 			try
