@@ -1,0 +1,305 @@
+using System;
+using Cnc.Dorriria.MachineDefinition.Configuration.Observable;
+
+public sealed partial class ChuckJawManagerHandle : IDisposable
+{
+    /// <summary>
+    /// Points to a native holder whose first field is the manager interface pointer; GetManager
+    /// reads that field.
+    /// </summary>
+    unsafe std.NativeChuckJawManager* pPtr;
+
+    public unsafe ChuckJawManagerHandle(IAlignSolidChuckJawManager* A_0)
+    {
+        this.pPtr = std.shared_ptr.Make<std.NativeChuckJawManager>(A_0);
+        GC.KeepAlive(this);
+    }
+
+    /// <summary>
+    /// Resets the held manager, then frees the holder; a second call does nothing.
+    /// </summary>
+    unsafe void ddc()
+    {
+        this.reset();
+        this.ddb();
+    }
+
+    /// <summary>
+    /// Frees the holder's native memory only.
+    /// </summary>
+    unsafe void ddb()
+    {
+        Module1.dcq((void*)this.pPtr);
+        this.pPtr = null;
+        GC.KeepAlive(this);
+    }
+
+    /// <summary>
+    /// Dereferences pPtr without a check, so it must not be called after the handle is released or
+    /// while pPtr is null.
+    /// </summary>
+    public unsafe IAlignSolidChuckJawManager*
+    GetManager()
+    {
+        IAlignSolidChuckJawManager* tmp = *(IAlignSolidChuckJawManager**)pPtr;
+        GC.KeepAlive(this);
+        return tmp;
+    }
+
+    /// <summary>
+    /// Returns the same pointer as GetManager; the name follows the C++ member-access operator for
+    /// callers that use the handle like a smart pointer.
+    /// </summary>
+    [System.Runtime.CompilerServices.SpecialNameAttribute()]
+    public unsafe IAlignSolidChuckJawManager* op_MemberSelection()
+    {
+        IAlignSolidChuckJawManager* tmp = *(IAlignSolidChuckJawManager**)pPtr;
+        GC.KeepAlive(this);
+        return tmp;
+    }
+
+    /// <summary>
+    /// Hands the held pointer to native code through Module1.bso.
+    /// </summary>
+    public unsafe void reset()
+    {
+        Module1.bso(pPtr);
+        GC.KeepAlive(this);
+    }
+
+    [System.Runtime.ExceptionServices.HandleProcessCorruptedStateExceptions()]
+    protected void Dispose([System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)] bool A_0)
+    {
+        if (A_0)
+        {
+            ddc();
+        }
+        else
+        {
+            ddb();
+        }
+    }
+
+    #region IDisposable Members
+
+    public void Dispose()
+    {
+        Dispose(true);
+        GC.SuppressFinalize(this);
+        GC.KeepAlive(this);
+    }
+
+    #endregion
+}
+
+public sealed partial class ModelObserverHandle : IDisposable
+{
+    /// <summary>
+    /// Native observer that watches the model; NativeModelViewModel releases it before the model
+    /// itself.
+    /// </summary>
+    unsafe std.NativeModelObserver* pPtr;
+
+    public unsafe ModelObserverHandle(IObservableModelProxy* A_0, ManagedUI.Interop.IViewModelBase A_1)
+    {
+        this.pPtr = std.shared_ptr.Observe<std.NativeModelObserver>(A_0, A_1.RaisePropertyChanged);
+        GC.KeepAlive(this);
+    }
+
+    /// <summary>
+    /// Detaches and frees the observer, then frees the holder; a second call does nothing.
+    /// </summary>
+    unsafe void dde()
+    {
+        this.reset();
+        this.ddd();
+    }
+
+    /// <summary>
+    /// Frees the holder's native memory only.
+    /// </summary>
+    unsafe void ddd()
+    {
+        Module1.dcq((void*)this.pPtr);
+        this.pPtr = null;
+        GC.KeepAlive(this);
+    }
+
+    public unsafe void reset()
+    {
+        Module1.bsm(pPtr);
+        GC.KeepAlive(this);
+    }
+
+    [System.Runtime.ExceptionServices.HandleProcessCorruptedStateExceptions()]
+    protected void Dispose([System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)] bool A_0)
+    {
+        if (A_0)
+        {
+            dde();
+        }
+        else
+        {
+            ddd();
+        }
+    }
+
+    #region IDisposable Members
+
+    public void Dispose()
+    {
+        Dispose(true);
+        GC.SuppressFinalize(this);
+        GC.KeepAlive(this);
+    }
+
+    #endregion
+}
+
+public sealed partial class GripperToZManagerHandle : IDisposable
+{
+    /// <summary>
+    /// Same layout as ChuckJawManagerHandle: the first field of the native holder is the
+    /// gripper-to-Z manager pointer.
+    /// </summary>
+    unsafe std.NativeGripperToZManager* pPtr;
+
+    public unsafe GripperToZManagerHandle(IAlignSolidGripperToZManager* A_0)
+    {
+        this.pPtr = std.shared_ptr.Make<std.NativeGripperToZManager>(A_0);
+        GC.KeepAlive(this);
+    }
+
+    /// <summary>
+    /// Resets the held manager, then frees the holder; a second call does nothing.
+    /// </summary>
+    unsafe void dgr()
+    {
+        this.reset();
+        this.dgq();
+    }
+
+    /// <summary>
+    /// Frees the holder's native memory only.
+    /// </summary>
+    unsafe void dgq()
+    {
+        Module1.dcq((void*)this.pPtr);
+        this.pPtr = null;
+        GC.KeepAlive(this);
+    }
+
+    /// <summary>
+    /// Dereferences pPtr without a check, so it is valid only while the handle still owns its
+    /// native object.
+    /// </summary>
+    public unsafe IAlignSolidGripperToZManager*
+    GetManager()
+    {
+        IAlignSolidGripperToZManager* tmp = *(IAlignSolidGripperToZManager**)pPtr;
+        GC.KeepAlive(this);
+        return tmp;
+    }
+
+    [System.Runtime.CompilerServices.SpecialNameAttribute()]
+    public unsafe IAlignSolidGripperToZManager* op_MemberSelection()
+    {
+        IAlignSolidGripperToZManager* tmp = *(IAlignSolidGripperToZManager**)pPtr;
+        GC.KeepAlive(this);
+        return tmp;
+    }
+
+    public unsafe void reset()
+    {
+        Module1.car(pPtr);
+        GC.KeepAlive(this);
+    }
+
+    [System.Runtime.ExceptionServices.HandleProcessCorruptedStateExceptions()]
+    protected void Dispose([System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)] bool A_0)
+    {
+        if (A_0)
+        {
+            dgr();
+        }
+        else
+        {
+            dgq();
+        }
+    }
+
+    #region IDisposable Members
+
+    public void Dispose()
+    {
+        Dispose(true);
+        GC.SuppressFinalize(this);
+        GC.KeepAlive(this);
+    }
+
+    #endregion
+}
+
+public sealed partial class GripperHandle : IDisposable
+{
+    /// <summary>
+    /// Used as the model observer of GripperToZViewModelBase, even though its field there is named
+    /// m_spModelObserver.
+    /// </summary>
+    unsafe std.NativeGripper* pPtr;
+
+    public unsafe GripperHandle(IObservableModelProxy* A_0, ManagedUI.Interop.IViewModelBase A_1)
+    {
+        this.pPtr = std.shared_ptr.Observe<std.NativeGripper>(A_0, A_1.RaisePropertyChanged);
+        GC.KeepAlive(this);
+    }
+
+    /// <summary>
+    /// Detaches and frees the observer, then frees the holder; a second call does nothing.
+    /// </summary>
+    unsafe void dgt()
+    {
+        this.reset();
+        this.dgs();
+    }
+
+    /// <summary>
+    /// Frees the holder's native memory only.
+    /// </summary>
+    unsafe void dgs()
+    {
+        Module1.dcq((void*)this.pPtr);
+        this.pPtr = null;
+        GC.KeepAlive(this);
+    }
+
+    public unsafe void reset()
+    {
+        Module1.cap(pPtr);
+        GC.KeepAlive(this);
+    }
+
+    [System.Runtime.ExceptionServices.HandleProcessCorruptedStateExceptions()]
+    protected void Dispose([System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)] bool A_0)
+    {
+        if (A_0)
+        {
+            dgt();
+        }
+        else
+        {
+            dgs();
+        }
+    }
+
+    #region IDisposable Members
+
+    public void Dispose()
+    {
+        Dispose(true);
+        GC.SuppressFinalize(this);
+        GC.KeepAlive(this);
+    }
+
+    #endregion
+}
