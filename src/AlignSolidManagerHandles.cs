@@ -18,16 +18,16 @@ public sealed partial class ChuckJawManagerHandle : IDisposable
     /// <summary>
     /// Resets the held manager, then frees the holder; a second call does nothing.
     /// </summary>
-    unsafe void ddc()
+    unsafe void ReleaseManaged()
     {
         this.reset();
-        this.ddb();
+        this.ReleaseNative();
     }
 
     /// <summary>
     /// Frees the holder's native memory only.
     /// </summary>
-    unsafe void ddb()
+    unsafe void ReleaseNative()
     {
         Module1.dcq((void*)this.pPtr);
         this.pPtr = null;
@@ -72,11 +72,11 @@ public sealed partial class ChuckJawManagerHandle : IDisposable
     {
         if (A_0)
         {
-            ddc();
+            ReleaseManaged();
         }
         else
         {
-            ddb();
+            ReleaseNative();
         }
     }
 
@@ -109,16 +109,16 @@ public sealed partial class ModelObserverHandle : IDisposable
     /// <summary>
     /// Detaches and frees the observer, then frees the holder; a second call does nothing.
     /// </summary>
-    unsafe void dde()
+    unsafe void ReleaseManaged()
     {
         this.reset();
-        this.ddd();
+        this.ReleaseNative();
     }
 
     /// <summary>
     /// Frees the holder's native memory only.
     /// </summary>
-    unsafe void ddd()
+    unsafe void ReleaseNative()
     {
         Module1.dcq((void*)this.pPtr);
         this.pPtr = null;
@@ -136,11 +136,11 @@ public sealed partial class ModelObserverHandle : IDisposable
     {
         if (A_0)
         {
-            dde();
+            ReleaseManaged();
         }
         else
         {
-            ddd();
+            ReleaseNative();
         }
     }
 
@@ -173,16 +173,16 @@ public sealed partial class GripperToZManagerHandle : IDisposable
     /// <summary>
     /// Resets the held manager, then frees the holder; a second call does nothing.
     /// </summary>
-    unsafe void dgr()
+    unsafe void ReleaseManaged()
     {
         this.reset();
-        this.dgq();
+        this.ReleaseNative();
     }
 
     /// <summary>
     /// Frees the holder's native memory only.
     /// </summary>
-    unsafe void dgq()
+    unsafe void ReleaseNative()
     {
         Module1.dcq((void*)this.pPtr);
         this.pPtr = null;
@@ -220,11 +220,11 @@ public sealed partial class GripperToZManagerHandle : IDisposable
     {
         if (A_0)
         {
-            dgr();
+            ReleaseManaged();
         }
         else
         {
-            dgq();
+            ReleaseNative();
         }
     }
 
@@ -257,16 +257,16 @@ public sealed partial class GripperHandle : IDisposable
     /// <summary>
     /// Detaches and frees the observer, then frees the holder; a second call does nothing.
     /// </summary>
-    unsafe void dgt()
+    unsafe void ReleaseManaged()
     {
         this.reset();
-        this.dgs();
+        this.ReleaseNative();
     }
 
     /// <summary>
     /// Frees the holder's native memory only.
     /// </summary>
-    unsafe void dgs()
+    unsafe void ReleaseNative()
     {
         Module1.dcq((void*)this.pPtr);
         this.pPtr = null;
@@ -284,11 +284,11 @@ public sealed partial class GripperHandle : IDisposable
     {
         if (A_0)
         {
-            dgt();
+            ReleaseManaged();
         }
         else
         {
-            dgs();
+            ReleaseNative();
         }
     }
 

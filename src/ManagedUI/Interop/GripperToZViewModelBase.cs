@@ -26,7 +26,7 @@ namespace ManagedUI.Interop
         /// <summary>
         /// Runs the registered property destroyers once.
         /// </summary>
-        void dgw()
+        void DisposeManaged()
         {
             if (!this.m_IsDisposed)
             {
@@ -142,7 +142,7 @@ namespace ManagedUI.Interop
         #region IDisposable Members
 
         /// <summary>
-        /// dgw runs first, then the gripper observer, then the native manager. Each step sits in a
+        /// DisposeManaged runs first, then the gripper observer, then the native manager. Each step sits in a
         /// finally, so a failure in one step does not skip the release of the others.
         /// </summary>
         [HandleProcessCorruptedStateExceptions()]
@@ -152,7 +152,7 @@ namespace ManagedUI.Interop
             {
                 try
                 {
-                    dgw();
+                    DisposeManaged();
                 }
                 finally
                 {

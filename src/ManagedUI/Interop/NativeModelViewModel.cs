@@ -26,7 +26,7 @@ namespace ManagedUI.Interop
         /// <summary>
         /// Runs the registered property destroyers once.
         /// </summary>
-        void ddh()
+        void DisposeManaged()
         {
             if (!this.m_IsDisposed)
             {
@@ -157,7 +157,7 @@ namespace ManagedUI.Interop
         #region IDisposable Members
 
         /// <summary>
-        /// Teardown order: ddh runs first, then the observer is released, then the native model.
+        /// Teardown order: DisposeManaged runs first, then the observer is released, then the native model.
         /// The nested finally blocks make each later step run even if an earlier one throws.
         /// Dispose(false) releases nothing.
         /// </summary>
@@ -168,7 +168,7 @@ namespace ManagedUI.Interop
             {
                 try
                 {
-                    ddh();
+                    DisposeManaged();
                 }
                 finally
                 {
