@@ -29,7 +29,7 @@ public sealed partial class ChuckJawManagerHandle : IDisposable
     /// </summary>
     unsafe void ReleaseNative()
     {
-        Module1.dcq((void*)this.pPtr);
+        NativeMethods.Free((void*)this.pPtr);
         this.pPtr = null;
         GC.KeepAlive(this);
     }
@@ -59,11 +59,11 @@ public sealed partial class ChuckJawManagerHandle : IDisposable
     }
 
     /// <summary>
-    /// Hands the held pointer to native code through Module1.bso.
+    /// Hands the held pointer to native code through NativeMethods.ResetChuckJawManager.
     /// </summary>
     public unsafe void reset()
     {
-        Module1.bso(pPtr);
+        NativeMethods.ResetChuckJawManager(pPtr);
         GC.KeepAlive(this);
     }
 
@@ -120,14 +120,14 @@ public sealed partial class ModelObserverHandle : IDisposable
     /// </summary>
     unsafe void ReleaseNative()
     {
-        Module1.dcq((void*)this.pPtr);
+        NativeMethods.Free((void*)this.pPtr);
         this.pPtr = null;
         GC.KeepAlive(this);
     }
 
     public unsafe void reset()
     {
-        Module1.bsm(pPtr);
+        NativeMethods.ResetChuckJawObserver(pPtr);
         GC.KeepAlive(this);
     }
 
@@ -184,7 +184,7 @@ public sealed partial class GripperToZManagerHandle : IDisposable
     /// </summary>
     unsafe void ReleaseNative()
     {
-        Module1.dcq((void*)this.pPtr);
+        NativeMethods.Free((void*)this.pPtr);
         this.pPtr = null;
         GC.KeepAlive(this);
     }
@@ -211,7 +211,7 @@ public sealed partial class GripperToZManagerHandle : IDisposable
 
     public unsafe void reset()
     {
-        Module1.car(pPtr);
+        NativeMethods.ResetGripperToZManager(pPtr);
         GC.KeepAlive(this);
     }
 
@@ -268,14 +268,14 @@ public sealed partial class GripperHandle : IDisposable
     /// </summary>
     unsafe void ReleaseNative()
     {
-        Module1.dcq((void*)this.pPtr);
+        NativeMethods.Free((void*)this.pPtr);
         this.pPtr = null;
         GC.KeepAlive(this);
     }
 
     public unsafe void reset()
     {
-        Module1.cap(pPtr);
+        NativeMethods.ResetGripperToZObserver(pPtr);
         GC.KeepAlive(this);
     }
 

@@ -26,7 +26,7 @@ public sealed unsafe partial class TreeItemNativeHandle : IDisposable
 	/// </summary>
 	private void FinalizeNative()
 	{
-		Module1.dcq(pPtr);
+		NativeMethods.Free(pPtr);
 		pPtr = null;
 	}
 
@@ -95,7 +95,7 @@ public sealed unsafe partial class TreeItemCollectionNativeHandle : IDisposable
 
 	private void FinalizeNative()
 	{
-		Module1.dcq(pPtr);
+		NativeMethods.Free(pPtr);
 		pPtr = null;
 	}
 
@@ -136,7 +136,7 @@ public sealed unsafe partial class WrappingNativeHandle : IDisposable
 
 	private void FinalizeNative()
 	{
-		Module1.dcq(pPtr);
+		NativeMethods.Free(pPtr);
 		pPtr = null;
 	}
 
@@ -195,7 +195,7 @@ public sealed unsafe partial class CollectionObserverHandle : IDisposable
 
 	private void FinalizeNative()
 	{
-		Module1.dcq(pPtr);
+		NativeMethods.Free(pPtr);
 		pPtr = null;
 	}
 
@@ -254,7 +254,7 @@ public sealed unsafe partial class LoadManagerNativeHandle : IDisposable
 
 	private void FinalizeNative()
 	{
-		Module1.dcq(pPtr);
+		NativeMethods.Free(pPtr);
 		pPtr = null;
 	}
 
@@ -314,7 +314,7 @@ public sealed unsafe partial class LoadObserverNativeHandle : IDisposable
 
 	private void FinalizeNative()
 	{
-		Module1.dcq(pPtr);
+		NativeMethods.Free(pPtr);
 		pPtr = null;
 	}
 

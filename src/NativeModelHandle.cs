@@ -32,7 +32,7 @@ public sealed partial class NativeModelHandle : IDisposable
     /// </summary>
     private unsafe void ReleaseNative()
     {
-        Module1.dcq(pPtr);
+        NativeMethods.Free(pPtr);
         pPtr = null;
         GC.KeepAlive(this);
     }

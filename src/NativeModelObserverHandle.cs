@@ -35,7 +35,7 @@ public sealed partial class NativeModelObserverHandle : IDisposable
     /// </summary>
     private unsafe void ReleaseNative()
     {
-        Module1.dcq(pPtr);
+        NativeMethods.Free(pPtr);
         pPtr = null;
         GC.KeepAlive(this);
     }

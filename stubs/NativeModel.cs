@@ -42,7 +42,7 @@ namespace Cnc.Dorriria.MachineDefinition.Configuration.Observable
         public IObservableModelProxy* Child(string name)
         {
             if (!Data.Children.TryGetValue(name, out IntPtr child))
-                Data.Children[name] = child = (IntPtr)Module1.New<IObservableModelProxy>();
+                Data.Children[name] = child = (IntPtr)NativeMethods.New<IObservableModelProxy>();
             return (IObservableModelProxy*)child;
         }
 
@@ -155,7 +155,7 @@ namespace Cnc.Dorriria.MachineDefinition.Configuration.Observable
         public IObservableModelProxy Proxy;
         public ITreeItemCollection Children;
 
-        public static ITreeItem* Create() { return Module1.New<ITreeItem>(); }
+        public static ITreeItem* Create() { return NativeMethods.New<ITreeItem>(); }
     }
 
     public unsafe struct ISaveManager
@@ -163,7 +163,7 @@ namespace Cnc.Dorriria.MachineDefinition.Configuration.Observable
         public IObservableModelProxy Proxy;
         public ITreeItemCollection Children;
 
-        public static ISaveManager* Create() { return Module1.New<ISaveManager>(); }
+        public static ISaveManager* Create() { return NativeMethods.New<ISaveManager>(); }
     }
 
     public unsafe struct ILoadManager
@@ -171,20 +171,20 @@ namespace Cnc.Dorriria.MachineDefinition.Configuration.Observable
         public IObservableModelProxy Proxy;
         public ITreeItemCollection Children;
 
-        public static ILoadManager* Create() { return Module1.New<ILoadManager>(); }
+        public static ILoadManager* Create() { return NativeMethods.New<ILoadManager>(); }
     }
 
     public unsafe struct IAlignSolidChuckJawManager
     {
         public IObservableModelProxy Proxy;
 
-        public static IAlignSolidChuckJawManager* Create() { return Module1.New<IAlignSolidChuckJawManager>(); }
+        public static IAlignSolidChuckJawManager* Create() { return NativeMethods.New<IAlignSolidChuckJawManager>(); }
     }
 
     public unsafe struct IAlignSolidGripperToZManager
     {
         public IObservableModelProxy Proxy;
 
-        public static IAlignSolidGripperToZManager* Create() { return Module1.New<IAlignSolidGripperToZManager>(); }
+        public static IAlignSolidGripperToZManager* Create() { return NativeMethods.New<IAlignSolidGripperToZManager>(); }
     }
 }

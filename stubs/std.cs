@@ -1,7 +1,7 @@
 // Stand-in for the C++ standard-library pieces that the interop layer holds native objects with,
-// and for the module's native functions (Module1, NativeMethods) that reset and free them. Each
-// holder is a std::shared_ptr reduced to what the code reads: its first field is the raw pointer it
-// holds. An observer holder also keeps the object it watches. NativeBuffer64 is the storage of a
+// and for the module's native functions (NativeMethods) that reset and free them. Each holder is
+// a std::shared_ptr reduced to what the code reads: its first field is the raw pointer it holds.
+// An observer holder also keeps the object it watches. NativeBuffer64 is the storage of a
 // std::function: here it keeps the GCHandle of the managed delegate it calls.
 using System;
 using System.Runtime.InteropServices;
@@ -90,7 +90,7 @@ namespace std
 
         public static NativeBuffer64* Create(Delegate target)
         {
-            NativeBuffer64* buffer = Module1.New<NativeBuffer64>();
+            NativeBuffer64* buffer = NativeMethods.New<NativeBuffer64>();
             buffer->m_Target = GCHandle.ToIntPtr(GCHandle.Alloc(target));
             return buffer;
         }
@@ -102,7 +102,7 @@ namespace std
             if (buffer == null)
                 return;
             GCHandle.FromIntPtr(buffer->m_Target).Free();
-            Module1.dcq(buffer);
+            NativeMethods.Free(buffer);
         }
     }
 
@@ -113,7 +113,7 @@ namespace std
         /// </summary>
         public static T* Make<T>(void* pointer) where T : unmanaged
         {
-            T* holder = Module1.New<T>();
+            T* holder = NativeMethods.New<T>();
             *(void**)holder = pointer;
             return holder;
         }
@@ -147,15 +147,19 @@ namespace std
     }
 }
 
-public static unsafe class Module1
+public static unsafe class NativeMethods
 {
-    public static void bso(std.NativeChuckJawManager* holder) { std.shared_ptr.Reset(holder); }
+    public static void ResetNativeModel(std.NativeModel* holder) { std.shared_ptr.Reset(holder); }
 
-    public static void bsm(std.NativeModelObserver* holder) { std.shared_ptr.ResetObserver(holder); }
+    public static void ResetModelObserver(std.NativeModelObserver2* holder) { std.shared_ptr.ResetObserver(holder); }
 
-    public static void car(std.NativeGripperToZManager* holder) { std.shared_ptr.Reset(holder); }
+    public static void ResetChuckJawManager(std.NativeChuckJawManager* holder) { std.shared_ptr.Reset(holder); }
 
-    public static void cap(std.NativeGripper* holder) { std.shared_ptr.ResetObserver(holder); }
+    public static void ResetChuckJawObserver(std.NativeModelObserver* holder) { std.shared_ptr.ResetObserver(holder); }
+
+    public static void ResetGripperToZManager(std.NativeGripperToZManager* holder) { std.shared_ptr.Reset(holder); }
+
+    public static void ResetGripperToZObserver(std.NativeGripper* holder) { std.shared_ptr.ResetObserver(holder); }
 
     /// <summary>
     /// A zeroed block of native memory for one T.
@@ -165,12 +169,5 @@ public static unsafe class Module1
     /// <summary>
     /// Frees a block of native memory.
     /// </summary>
-    public static void dcq(void* block) { NativeMemory.Free(block); }
-}
-
-public static unsafe class NativeMethods
-{
-    public static void ResetNativeModel(std.NativeModel* holder) { std.shared_ptr.Reset(holder); }
-
-    public static void ResetModelObserver(std.NativeModelObserver2* holder) { std.shared_ptr.ResetObserver(holder); }
+    public static void Free(void* block) { NativeMemory.Free(block); }
 }

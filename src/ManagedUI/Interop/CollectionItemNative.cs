@@ -17,7 +17,7 @@ namespace ManagedUI.Interop
 
 		public static CollectionItemNative* Create(ItemCollectionNative* collection, NativeBuffer64* wrapping, IList<TreeItemViewModel> items)
 		{
-			CollectionItemNative* self = Module1.New<CollectionItemNative>();
+			CollectionItemNative* self = NativeMethods.New<CollectionItemNative>();
 			self->m_pCollection = collection;
 			self->m_pObserver = NativeBuffer64.Create(new ItemCollectionNative.Observer((index, item, inserted) =>
 			{
@@ -57,7 +57,7 @@ namespace ManagedUI.Interop
 		{
 			Detach(self);
 			NativeBuffer64.Destroy(self->m_pObserver);
-			Module1.dcq(self);
+			NativeMethods.Free(self);
 		}
 	}
 }

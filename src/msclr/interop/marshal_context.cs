@@ -21,7 +21,7 @@ namespace msclr.interop
     }
 
     /// <summary>
-    /// Owns one native pointer and hands it to Module1.dcq when disposed.
+    /// Owns one native pointer and hands it to NativeMethods.Free when disposed.
     /// </summary>
     internal class NativePointerHandle : context_node_base, IDisposable
     {
@@ -29,16 +29,16 @@ namespace msclr.interop
 
         /// <summary>
         /// GC.KeepAlive keeps this object reachable until the native call returns, so a finalizer
-        /// cannot run while dcq is still using _ptr.
+        /// cannot run while Free is still using _ptr.
         /// </summary>
         unsafe void ReleasePointer()
         {
-            Module1.dcq((void*)_ptr);
+            NativeMethods.Free((void*)_ptr);
             GC.KeepAlive(this);
         }
 
         /// <summary>
-        /// Both branches give _ptr to Module1.dcq, so explicit disposal and the finalizer path
+        /// Both branches give _ptr to NativeMethods.Free, so explicit disposal and the finalizer path
         /// release the pointer the same way.
         /// </summary>
         [HandleProcessCorruptedStateExceptions]
@@ -46,7 +46,7 @@ namespace msclr.interop
         {
             if (A_0)
             {
-                Module1.dcq((void*)_ptr);
+                NativeMethods.Free((void*)_ptr);
                 GC.KeepAlive(this);
             }
             else
