@@ -9,9 +9,9 @@ public sealed partial class ChuckJawManagerHandle : IDisposable
     /// </summary>
     unsafe std.NativeChuckJawManager* pPtr;
 
-    public unsafe ChuckJawManagerHandle(IAlignSolidChuckJawManager* A_0)
+    public unsafe ChuckJawManagerHandle(IAlignSolidChuckJawManager* model)
     {
-        this.pPtr = std.shared_ptr.Make<std.NativeChuckJawManager>(A_0);
+        this.pPtr = std.shared_ptr.Make<std.NativeChuckJawManager>(model);
         GC.KeepAlive(this);
     }
 
@@ -41,9 +41,9 @@ public sealed partial class ChuckJawManagerHandle : IDisposable
     public unsafe IAlignSolidChuckJawManager*
     GetManager()
     {
-        IAlignSolidChuckJawManager* tmp = *(IAlignSolidChuckJawManager**)pPtr;
+        IAlignSolidChuckJawManager* model = *(IAlignSolidChuckJawManager**)pPtr;
         GC.KeepAlive(this);
-        return tmp;
+        return model;
     }
 
     /// <summary>
@@ -53,9 +53,9 @@ public sealed partial class ChuckJawManagerHandle : IDisposable
     [System.Runtime.CompilerServices.SpecialNameAttribute()]
     public unsafe IAlignSolidChuckJawManager* op_MemberSelection()
     {
-        IAlignSolidChuckJawManager* tmp = *(IAlignSolidChuckJawManager**)pPtr;
+        IAlignSolidChuckJawManager* model = *(IAlignSolidChuckJawManager**)pPtr;
         GC.KeepAlive(this);
-        return tmp;
+        return model;
     }
 
     /// <summary>
@@ -68,9 +68,9 @@ public sealed partial class ChuckJawManagerHandle : IDisposable
     }
 
     [System.Runtime.ExceptionServices.HandleProcessCorruptedStateExceptions()]
-    protected void Dispose([System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)] bool A_0)
+    protected void Dispose(bool disposing)
     {
-        if (A_0)
+        if (disposing)
         {
             ReleaseManaged();
         }
@@ -100,9 +100,9 @@ public sealed partial class ModelObserverHandle : IDisposable
     /// </summary>
     unsafe std.NativeModelObserver* pPtr;
 
-    public unsafe ModelObserverHandle(IObservableModelProxy* A_0, ManagedUI.Interop.IViewModelBase A_1)
+    public unsafe ModelObserverHandle(IObservableModelProxy* model, ManagedUI.Interop.IViewModelBase viewModel)
     {
-        this.pPtr = std.shared_ptr.Observe<std.NativeModelObserver>(A_0, A_1.RaisePropertyChanged);
+        this.pPtr = std.shared_ptr.Observe<std.NativeModelObserver>(model, viewModel.RaisePropertyChanged);
         GC.KeepAlive(this);
     }
 
@@ -132,9 +132,9 @@ public sealed partial class ModelObserverHandle : IDisposable
     }
 
     [System.Runtime.ExceptionServices.HandleProcessCorruptedStateExceptions()]
-    protected void Dispose([System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)] bool A_0)
+    protected void Dispose(bool disposing)
     {
-        if (A_0)
+        if (disposing)
         {
             ReleaseManaged();
         }
@@ -164,9 +164,9 @@ public sealed partial class GripperToZManagerHandle : IDisposable
     /// </summary>
     unsafe std.NativeGripperToZManager* pPtr;
 
-    public unsafe GripperToZManagerHandle(IAlignSolidGripperToZManager* A_0)
+    public unsafe GripperToZManagerHandle(IAlignSolidGripperToZManager* model)
     {
-        this.pPtr = std.shared_ptr.Make<std.NativeGripperToZManager>(A_0);
+        this.pPtr = std.shared_ptr.Make<std.NativeGripperToZManager>(model);
         GC.KeepAlive(this);
     }
 
@@ -196,17 +196,17 @@ public sealed partial class GripperToZManagerHandle : IDisposable
     public unsafe IAlignSolidGripperToZManager*
     GetManager()
     {
-        IAlignSolidGripperToZManager* tmp = *(IAlignSolidGripperToZManager**)pPtr;
+        IAlignSolidGripperToZManager* model = *(IAlignSolidGripperToZManager**)pPtr;
         GC.KeepAlive(this);
-        return tmp;
+        return model;
     }
 
     [System.Runtime.CompilerServices.SpecialNameAttribute()]
     public unsafe IAlignSolidGripperToZManager* op_MemberSelection()
     {
-        IAlignSolidGripperToZManager* tmp = *(IAlignSolidGripperToZManager**)pPtr;
+        IAlignSolidGripperToZManager* model = *(IAlignSolidGripperToZManager**)pPtr;
         GC.KeepAlive(this);
-        return tmp;
+        return model;
     }
 
     public unsafe void reset()
@@ -216,9 +216,9 @@ public sealed partial class GripperToZManagerHandle : IDisposable
     }
 
     [System.Runtime.ExceptionServices.HandleProcessCorruptedStateExceptions()]
-    protected void Dispose([System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)] bool A_0)
+    protected void Dispose(bool disposing)
     {
-        if (A_0)
+        if (disposing)
         {
             ReleaseManaged();
         }
@@ -248,9 +248,9 @@ public sealed partial class GripperHandle : IDisposable
     /// </summary>
     unsafe std.NativeGripper* pPtr;
 
-    public unsafe GripperHandle(IObservableModelProxy* A_0, ManagedUI.Interop.IViewModelBase A_1)
+    public unsafe GripperHandle(IObservableModelProxy* model, ManagedUI.Interop.IViewModelBase viewModel)
     {
-        this.pPtr = std.shared_ptr.Observe<std.NativeGripper>(A_0, A_1.RaisePropertyChanged);
+        this.pPtr = std.shared_ptr.Observe<std.NativeGripper>(model, viewModel.RaisePropertyChanged);
         GC.KeepAlive(this);
     }
 
@@ -280,9 +280,9 @@ public sealed partial class GripperHandle : IDisposable
     }
 
     [System.Runtime.ExceptionServices.HandleProcessCorruptedStateExceptions()]
-    protected void Dispose([System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)] bool A_0)
+    protected void Dispose(bool disposing)
     {
-        if (A_0)
+        if (disposing)
         {
             ReleaseManaged();
         }

@@ -18,10 +18,10 @@ namespace MachineDefinition.ViewModels.Tests
 				m_Disposed = disposed;
 			}
 
-			protected override void Dispose(bool A_0)
+			protected override void Dispose(bool disposing)
 			{
 				m_Disposed.Add(m_Text);
-				base.Dispose(A_0);
+				base.Dispose(disposing);
 			}
 		}
 

@@ -15,10 +15,10 @@ namespace ManagedUI.Interop
         /// Wraps the native manager; its proxy is the manager's first base, and the observer tells
         /// this view model of each value that changes.
         /// </summary>
-        public unsafe GripperToZViewModelBase(IAlignSolidGripperToZManager* A_0)
+        public unsafe GripperToZViewModelBase(IAlignSolidGripperToZManager* model)
         {
-            this.m_spNativeModel = new global::GripperToZManagerHandle(A_0);
-            this.m_pModelProxy = (IObservableModelProxy*)A_0;
+            this.m_spNativeModel = new global::GripperToZManagerHandle(model);
+            this.m_pModelProxy = (IObservableModelProxy*)model;
             this.m_spModelObserver = new global::GripperHandle(this.m_pModelProxy, this);
             GC.KeepAlive(this);
         }
@@ -62,12 +62,12 @@ namespace ManagedUI.Interop
             }
         }
 
-        protected virtual void raise_PropertyChanged(System.Object value0, PropertyChangedEventArgs value1)
+        protected virtual void raise_PropertyChanged(System.Object sender, PropertyChangedEventArgs e)
         {
             PropertyChangedEventHandler handler = this.m_PropertyChangedHandler;
             if (handler != null)
             {
-                handler(value0, value1);
+                handler(sender, e);
             }
         }
 
@@ -94,12 +94,12 @@ namespace ManagedUI.Interop
             }
         }
 
-        protected virtual void raise_ErrorsChanged(System.Object value0, DataErrorsChangedEventArgs value1)
+        protected virtual void raise_ErrorsChanged(System.Object sender, DataErrorsChangedEventArgs e)
         {
             EventHandler<DataErrorsChangedEventArgs> handler = this.m_ErrorsChangedHandler;
             if (handler != null)
             {
-                handler(value0, value1);
+                handler(sender, e);
             }
         }
 
@@ -113,9 +113,9 @@ namespace ManagedUI.Interop
         {
             get
             {
-                IAlignSolidGripperToZManager* tmp = m_spNativeModel.GetManager();
+                IAlignSolidGripperToZManager* model = m_spNativeModel.GetManager();
                 GC.KeepAlive(this);
-                return tmp;
+                return model;
             }
         }
 
@@ -146,9 +146,9 @@ namespace ManagedUI.Interop
         /// finally, so a failure in one step does not skip the release of the others.
         /// </summary>
         [HandleProcessCorruptedStateExceptions()]
-        protected virtual void Dispose([System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)] bool A_0)
+        protected virtual void Dispose(bool disposing)
         {
-            if (A_0)
+            if (disposing)
             {
                 try
                 {

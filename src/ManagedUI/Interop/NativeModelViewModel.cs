@@ -15,10 +15,10 @@ namespace ManagedUI.Interop
         /// Wraps the native manager; its proxy is the manager's first base, and the observer tells
         /// this view model of each value that changes.
         /// </summary>
-        public unsafe NativeModelViewModel(IAlignSolidChuckJawManager* A_0)
+        public unsafe NativeModelViewModel(IAlignSolidChuckJawManager* model)
         {
-            this.m_spNativeModel = new global::ChuckJawManagerHandle(A_0);
-            this.m_pModelProxy = (IObservableModelProxy*)A_0;
+            this.m_spNativeModel = new global::ChuckJawManagerHandle(model);
+            this.m_pModelProxy = (IObservableModelProxy*)model;
             this.m_spModelObserver = new global::ModelObserverHandle(this.m_pModelProxy, this);
             GC.KeepAlive(this);
         }
@@ -66,12 +66,12 @@ namespace ManagedUI.Interop
         /// The handler is copied to a local first, so a subscriber that unsubscribes on another
         /// thread cannot null it between the check and the call.
         /// </summary>
-        protected virtual void raise_PropertyChanged(System.Object value0, PropertyChangedEventArgs value1)
+        protected virtual void raise_PropertyChanged(System.Object sender, PropertyChangedEventArgs e)
         {
             PropertyChangedEventHandler handler = this.m_PropertyChangedHandler;
             if (handler != null)
             {
-                handler(value0, value1);
+                handler(sender, e);
             }
         }
 
@@ -101,12 +101,12 @@ namespace ManagedUI.Interop
             }
         }
 
-        protected virtual void raise_ErrorsChanged(System.Object value0, DataErrorsChangedEventArgs value1)
+        protected virtual void raise_ErrorsChanged(System.Object sender, DataErrorsChangedEventArgs e)
         {
             EventHandler<DataErrorsChangedEventArgs> handler = this.m_ErrorsChangedHandler;
             if (handler != null)
             {
-                handler(value0, value1);
+                handler(sender, e);
             }
         }
 
@@ -124,9 +124,9 @@ namespace ManagedUI.Interop
         {
             get
             {
-                IAlignSolidChuckJawManager* tmp = m_spNativeModel.GetManager();
+                IAlignSolidChuckJawManager* model = m_spNativeModel.GetManager();
                 GC.KeepAlive(this);
-                return tmp;
+                return model;
             }
         }
 
@@ -162,9 +162,9 @@ namespace ManagedUI.Interop
         /// Dispose(false) releases nothing.
         /// </summary>
         [HandleProcessCorruptedStateExceptions()]
-        protected virtual void Dispose([System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)] bool A_0)
+        protected virtual void Dispose(bool disposing)
         {
-            if (A_0)
+            if (disposing)
             {
                 try
                 {

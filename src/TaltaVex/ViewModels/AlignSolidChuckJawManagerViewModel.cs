@@ -14,8 +14,8 @@ namespace TaltaVex.ViewModels
 
     public partial class AlignSolidChuckJawManagerViewModel : AxisDefinitionViewModel
     {
-        public unsafe AlignSolidChuckJawManagerViewModel(IAlignSolidChuckJawManager* A_0)
-            : base(A_0)
+        public unsafe AlignSolidChuckJawManagerViewModel(IAlignSolidChuckJawManager* model)
+            : base(model)
         {
             this.m_EnumDefineXAsCommand = new RelayCommand(parameter => this.OnEnumDefineXAsCommand((string)parameter));
             this.RegisterPropertyDestroyer(new Action(this.DestroyEnumDefineXAsCommandProperty));
@@ -51,9 +51,9 @@ namespace TaltaVex.ViewModels
         #region IDisposable Members
 
         [HandleProcessCorruptedStateExceptions()]
-        protected override void Dispose([System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)] bool A_0)
+        protected override void Dispose(bool disposing)
         {
-            if (A_0)
+            if (disposing)
             {
                 try
                 {

@@ -14,8 +14,8 @@ namespace TaltaVex.ViewModels
 
     public partial class AxisDefinitionViewModel : MachineDialogViewModel
     {
-        public unsafe AxisDefinitionViewModel(IAlignSolidChuckJawManager* A_0)
-            : base(A_0)
+        public unsafe AxisDefinitionViewModel(IAlignSolidChuckJawManager* model)
+            : base(model)
         {
             this.m_ApplyCommand = RelayCommand.Forward(this.m_pModelProxy, "ApplyCommand");
             this.m_SelectBodyToMoveCommand = RelayCommand.Forward(this.m_pModelProxy, "SelectBodyToMoveCommand");
@@ -166,9 +166,9 @@ namespace TaltaVex.ViewModels
         /// torn down from the most derived class down.
         /// </summary>
         [HandleProcessCorruptedStateExceptions()]
-        protected override void Dispose([System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)] bool A_0)
+        protected override void Dispose(bool disposing)
         {
-            if (A_0)
+            if (disposing)
             {
                 try
                 {

@@ -18,8 +18,8 @@ namespace TaltaVex.ViewModels
     /// </summary>
     public class GripperDialogViewModel : GripperToZViewModelBase, IDisposable
     {
-        public unsafe GripperDialogViewModel(IAlignSolidGripperToZManager* A_0)
-            : base(A_0)
+        public unsafe GripperDialogViewModel(IAlignSolidGripperToZManager* model)
+            : base(model)
         {
             this.m_OKCommand = RelayCommand.Forward(this.m_pModelProxy, "OKCommand");
             this.m_CancelCommand = RelayCommand.Forward(this.m_pModelProxy, "CancelCommand");
@@ -109,9 +109,9 @@ namespace TaltaVex.ViewModels
         /// disposal has happened.
         /// </summary>
         [HandleProcessCorruptedStateExceptions()]
-        protected override void Dispose([System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)] bool A_0)
+        protected override void Dispose(bool disposing)
         {
-            if (A_0)
+            if (disposing)
             {
                 try
                 {

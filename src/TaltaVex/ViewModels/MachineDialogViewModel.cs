@@ -17,8 +17,8 @@ namespace TaltaVex.ViewModels
     /// </summary>
     public class MachineDialogViewModel : NativeModelViewModel, IDisposable
     {
-        public unsafe MachineDialogViewModel(IAlignSolidChuckJawManager* A_0)
-            : base(A_0)
+        public unsafe MachineDialogViewModel(IAlignSolidChuckJawManager* model)
+            : base(model)
         {
             this.m_OKCommand = RelayCommand.Forward(this.m_pModelProxy, "OKCommand");
             this.m_CancelCommand = RelayCommand.Forward(this.m_pModelProxy, "CancelCommand");
@@ -110,9 +110,9 @@ namespace TaltaVex.ViewModels
         /// disposal repeats the native teardown in the base class.
         /// </summary>
         [HandleProcessCorruptedStateExceptions()]
-        protected override void Dispose([System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)] bool A_0)
+        protected override void Dispose(bool disposing)
         {
-            if (A_0)
+            if (disposing)
             {
                 try
                 {

@@ -42,9 +42,9 @@ namespace msclr.interop
         /// release the pointer the same way.
         /// </summary>
         [HandleProcessCorruptedStateExceptions]
-        protected unsafe virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool A_0)
+        protected unsafe virtual void Dispose(bool disposing)
         {
-            if (A_0)
+            if (disposing)
             {
                 NativeMethods.Free((void*)_ptr);
                 GC.KeepAlive(this);
@@ -110,9 +110,9 @@ namespace msclr.interop
         /// Dispose or from the finalizer path.
         /// </summary>
         [HandleProcessCorruptedStateExceptions]
-        protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool A_0)
+        protected virtual void Dispose(bool disposing)
         {
-            if (A_0)
+            if (disposing)
             {
                 FreeString();
             }
@@ -172,9 +172,9 @@ namespace msclr.interop
         /// Only explicit disposal cleans up. Dispose(false) leaves the list untouched, so the
         /// helpers must be released through their own paths.
         /// </summary>
-        protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool A_0)
+        protected virtual void Dispose(bool disposing)
         {
-            if (A_0)
+            if (disposing)
             {
                 CleanUp();
             }
