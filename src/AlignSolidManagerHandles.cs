@@ -29,7 +29,7 @@ public sealed partial class ChuckJawManagerHandle : IDisposable
     /// </summary>
     unsafe void ReleaseNative()
     {
-        NativeMethods.Free((void*)this.pPtr);
+        NativeMethods.Free(this.pPtr);
         this.pPtr = null;
         GC.KeepAlive(this);
     }
@@ -120,7 +120,7 @@ public sealed partial class ModelObserverHandle : IDisposable
     /// </summary>
     unsafe void ReleaseNative()
     {
-        NativeMethods.Free((void*)this.pPtr);
+        NativeMethods.Free(this.pPtr);
         this.pPtr = null;
         GC.KeepAlive(this);
     }
@@ -184,7 +184,7 @@ public sealed partial class GripperToZManagerHandle : IDisposable
     /// </summary>
     unsafe void ReleaseNative()
     {
-        NativeMethods.Free((void*)this.pPtr);
+        NativeMethods.Free(this.pPtr);
         this.pPtr = null;
         GC.KeepAlive(this);
     }
@@ -268,7 +268,7 @@ public sealed partial class GripperHandle : IDisposable
     /// </summary>
     unsafe void ReleaseNative()
     {
-        NativeMethods.Free((void*)this.pPtr);
+        NativeMethods.Free(this.pPtr);
         this.pPtr = null;
         GC.KeepAlive(this);
     }

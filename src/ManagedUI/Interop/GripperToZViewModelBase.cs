@@ -158,17 +158,11 @@ namespace ManagedUI.Interop
                 {
                     try
                     {
-                        ((IDisposable)m_spModelObserver).Dispose();
+                        m_spModelObserver.Dispose();
                     }
                     finally
                     {
-                        try
-                        {
-                            ((IDisposable)m_spNativeModel).Dispose();
-                        }
-                        finally
-                        {
-                        }
+                        m_spNativeModel.Dispose();
                     }
                 }
             }

@@ -176,17 +176,11 @@ namespace ManagedUI.Interop
                     // pointing at a model that has been freed.
                     try
                     {
-                        ((IDisposable)m_spModelObserver).Dispose();
+                        m_spModelObserver.Dispose();
                     }
                     finally
                     {
-                        try
-                        {
-                            ((IDisposable)m_spNativeModel).Dispose();
-                        }
-                        finally
-                        {
-                        }
+                        m_spNativeModel.Dispose();
                     }
                 }
             }

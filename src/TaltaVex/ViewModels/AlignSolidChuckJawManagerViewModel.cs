@@ -69,13 +69,7 @@ namespace TaltaVex.ViewModels
             }
             else
             {
-                try
-                {
-                }
-                finally
-                {
-                    base.Dispose(false);
-                }
+                base.Dispose(false);
             }
         }
 
@@ -88,7 +82,7 @@ namespace TaltaVex.ViewModels
         /// </summary>
         void OnEnumDefineXAsCommand(string value)
         {
-            DefineXAs = (AxisDefinitionViewModel.AxisDirection)Enum.Parse(((AxisDefinitionViewModel.AxisDirection)AxisDefinitionViewModel.AxisDirection.Defined).GetType(), value);
+            DefineXAs = (AxisDefinitionViewModel.AxisDirection)Enum.Parse(typeof(AxisDefinitionViewModel.AxisDirection), value);
             GC.KeepAlive(this);
         }
 

@@ -131,7 +131,7 @@ namespace TaltaVex.ViewModels
             this.RaisePropertyChanged("BodyToMoveName");
             if (editableStringViewModel != null)
             {
-                ((IDisposable)editableStringViewModel).Dispose();
+                editableStringViewModel.Dispose();
             }
             GC.KeepAlive(this);
         }
@@ -144,7 +144,7 @@ namespace TaltaVex.ViewModels
             this.RaisePropertyChanged("UpdateView");
             if (editableBoolViewModel != null)
             {
-                ((IDisposable)editableBoolViewModel).Dispose();
+                editableBoolViewModel.Dispose();
             }
             GC.KeepAlive(this);
         }
@@ -184,13 +184,7 @@ namespace TaltaVex.ViewModels
             }
             else
             {
-                try
-                {
-                }
-                finally
-                {
-                    base.Dispose(false);
-                }
+                base.Dispose(false);
             }
         }
 
@@ -207,7 +201,7 @@ namespace TaltaVex.ViewModels
         /// </summary>
         void OnEnumDefineZAsCommand(string value)
         {
-            DefineZAs = (AxisDirection)Enum.Parse(((AxisDirection)AxisDirection.Defined).GetType(), value);
+            DefineZAs = (AxisDirection)Enum.Parse(typeof(AxisDirection), value);
             GC.KeepAlive(this);
         }
 

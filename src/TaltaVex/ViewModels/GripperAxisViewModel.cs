@@ -102,7 +102,7 @@ namespace TaltaVex.ViewModels
             m_BodyToMoveName = null;
             RaisePropertyChanged("BodyToMoveName");
             if (name != null)
-                ((IDisposable)name).Dispose();
+                name.Dispose();
         }
 
         private void DestroyUpdateViewProperty()
@@ -112,7 +112,7 @@ namespace TaltaVex.ViewModels
             m_UpdateView = null;
             RaisePropertyChanged("UpdateView");
             if (updateView != null)
-                ((IDisposable)updateView).Dispose();
+                updateView.Dispose();
         }
 
         /// <summary>

@@ -127,13 +127,7 @@ namespace TaltaVex.ViewModels
             }
             else
             {
-                try
-                {
-                }
-                finally
-                {
-                    base.Dispose(false);
-                }
+                base.Dispose(false);
             }
         }
 

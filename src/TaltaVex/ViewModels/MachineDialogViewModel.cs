@@ -128,13 +128,7 @@ namespace TaltaVex.ViewModels
             }
             else
             {
-                try
-                {
-                }
-                finally
-                {
-                    base.Dispose(false);
-                }
+                base.Dispose(false);
             }
         }
 

@@ -33,7 +33,7 @@ namespace msclr.interop
         /// </summary>
         unsafe void ReleasePointer()
         {
-            NativeMethods.Free((void*)_ptr);
+            NativeMethods.Free(_ptr);
             GC.KeepAlive(this);
         }
 
@@ -46,7 +46,7 @@ namespace msclr.interop
         {
             if (disposing)
             {
-                NativeMethods.Free((void*)_ptr);
+                NativeMethods.Free(_ptr);
                 GC.KeepAlive(this);
             }
             else
@@ -80,16 +80,15 @@ namespace msclr.interop
 
         /// <summary>
         /// The copy comes from StringToHGlobalUni and its address is written into the caller's slot
-        /// as a 64-bit value. The caller may use that pointer only until this object is disposed,
+        /// as a pointer. The caller may use that pointer only until this object is disposed,
         /// and must not free it itself.
         /// </summary>
         public unsafe UnmanagedUnicodeString(char** _to_object, string _from_object)
         {
             // A null string gives IntPtr.Zero, so the caller's slot receives a null pointer and
             // FreeString later skips the free.
-            IntPtr ip = Marshal.StringToHGlobalUni(_from_object);
-            _ip = ip;
-            *(long*)_to_object = (long)((IntPtr)_ip).ToPointer();
+            _ip = Marshal.StringToHGlobalUni(_from_object);
+            *_to_object = (char*)_ip;
             GC.KeepAlive(this);
         }
 
@@ -152,18 +151,13 @@ namespace msclr.interop
         /// </summary>
         void CleanUp()
         {
-            IDisposable dispose;
-            LinkedList<object>.Enumerator this_0 = _clean_up_list.GetEnumerator();
-            if (this_0.MoveNext())
+            foreach (object item in _clean_up_list)
             {
-                do
+                IDisposable dispose = item as IDisposable;
+                if (dispose != null)
                 {
-                    dispose = this_0.Current as IDisposable;
-                    if (dispose != null)
-                    {
-                        dispose.Dispose();
-                    }
-                } while (this_0.MoveNext());
+                    dispose.Dispose();
+                }
             }
             GC.KeepAlive(this);
         }

@@ -398,7 +398,7 @@ namespace TaltaVex.ViewModels.Configuration
             // verify the collection isn't 'null'
             if (value != null)
                 // dispose the collection
-                ((IDisposable)value).Dispose();
+                value.Dispose();
 
             // Keeps this instance alive until the collection has been disposed.
             GC.KeepAlive(this);
@@ -492,14 +492,8 @@ namespace TaltaVex.ViewModels.Configuration
                     base.Dispose(disposing);
                 }
             else
-                try
-                {
-                }
-                finally
-                {
-                    // The finalizer path does no local work and only forwards to the base class.
-                    base.Dispose(disposing);
-                }
+                // The finalizer path does no local work and only forwards to the base class.
+                base.Dispose(disposing);
         }
         #endregion
     }

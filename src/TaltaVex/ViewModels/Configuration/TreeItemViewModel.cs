@@ -117,7 +117,7 @@ namespace TaltaVex.ViewModels.Configuration
 			m_Children = null;
 			RaisePropertyChanged("Children");
 			if (children != null)
-				((IDisposable)children).Dispose();
+				children.Dispose();
 		}
 
 		private void DestroyNameProperty()
@@ -129,7 +129,7 @@ namespace TaltaVex.ViewModels.Configuration
 			m_Name = null;
 			RaisePropertyChanged("Name");
 			if (name != null)
-				((IDisposable)name).Dispose();
+				name.Dispose();
 		}
 
 		private void DestroyIsSelectedProperty()
@@ -139,7 +139,7 @@ namespace TaltaVex.ViewModels.Configuration
 			m_IsSelected = null;
 			RaisePropertyChanged("IsSelected");
 			if (value != null)
-				((IDisposable)value).Dispose();
+				value.Dispose();
 		}
 
 		private void DestroyIsCheckedProperty()
@@ -149,7 +149,7 @@ namespace TaltaVex.ViewModels.Configuration
 			m_IsChecked = null;
 			RaisePropertyChanged("IsChecked");
 			if (value != null)
-				((IDisposable)value).Dispose();
+				value.Dispose();
 		}
 
 		private void DestroyIsExpandedProperty()
@@ -159,7 +159,7 @@ namespace TaltaVex.ViewModels.Configuration
 			m_IsExpanded = null;
 			RaisePropertyChanged("IsExpanded");
 			if (value != null)
-				((IDisposable)value).Dispose();
+				value.Dispose();
 		}
 
 		private void DestroyIsEnabledProperty()
@@ -169,7 +169,7 @@ namespace TaltaVex.ViewModels.Configuration
 			m_IsEnabled = null;
 			RaisePropertyChanged("IsEnabled");
 			if (value != null)
-				((IDisposable)value).Dispose();
+				value.Dispose();
 		}
 
 		/// <summary>
