@@ -243,8 +243,8 @@ public sealed partial class GripperToZManagerHandle : IDisposable
 public sealed partial class GripperHandle : IDisposable
 {
     /// <summary>
-    /// Used as the model observer of GripperToZViewModelBase, even though its field there is named
-    /// m_spModelObserver.
+    /// Used as the model observer of GripperToZViewModelBase (its m_spModelObserver), although the
+    /// handle's name does not say so.
     /// </summary>
     unsafe std.NativeGripper* pPtr;
 
